@@ -1,0 +1,5 @@
+namespace GdkPixbuf.Internal {
+	public class PixbufModulePattern
+	{
+	}
+}
