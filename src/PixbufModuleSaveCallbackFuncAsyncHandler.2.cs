@@ -15,7 +15,7 @@ namespace GdkPixbuf.Internal {
 			NativeCallback = (GdkPixbuf.Internal.PixbufSaveFunc saveFunc, IntPtr userData, IntPtr pixbuf, IntPtr optionKeys, IntPtr optionValues, out IntPtr error) => {
 				GdkPixbuf.PixbufSaveFunc managedsaveFunc = (Span<Byte> buf) => {
 					IntPtr errReceive;
-					Boolean __result = saveFunc (ref MemoryMarshal.GetReference (buf), (nuint) buf.Length, out errReceive, IntPtr.Zero);
+					Boolean __result = saveFunc (ref MemoryMarshal.GetReference (buf), (nuint) buf.Length, out errReceive, userData);
 					if (errReceive != IntPtr.Zero) {
 						throw new GLib.GException (new GLib.Internal.ErrorUnownedHandle (errReceive));
 					}

@@ -19,7 +19,7 @@ namespace GdkPixbuf.Internal {
 			{
 				try {
 					GdkPixbuf.PixbufSaveFunc saveFunc_wrapper = (System.Span<byte> buf) => {
-						bool raw_ret = saveFunc (ref MemoryMarshal.GetReference(buf), (nuint)buf.Length, out nint error_, IntPtr.Zero);
+						bool raw_ret = saveFunc (ref MemoryMarshal.GetReference(buf), (nuint)buf.Length, out nint error_, userData);
 						if(error_ != IntPtr.Zero) {
 							throw new GLib.GException(new GLib.Internal.ErrorUnownedHandle(error_));
 						}

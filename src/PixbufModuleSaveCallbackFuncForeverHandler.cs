@@ -24,7 +24,7 @@ namespace GdkPixbuf.Internal {
 					GdkPixbuf.PixbufSaveFunc saveFunc_wrapper = (System.Span<byte> buf) => {
 						// The native writer receives the span's start and length; a non-zero error
 						// pointer from it is thrown as a GException over an unowned error handle.
-						bool raw_ret = saveFunc (ref MemoryMarshal.GetReference(buf), (nuint)buf.Length, out nint error_, IntPtr.Zero);
+						bool raw_ret = saveFunc (ref MemoryMarshal.GetReference(buf), (nuint)buf.Length, out nint error_, userData);
 						if(error_ != IntPtr.Zero) {
 							throw new GLib.GException(new GLib.Internal.ErrorUnownedHandle(error_));
 						}

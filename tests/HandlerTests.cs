@@ -92,6 +92,7 @@ public class HandlerTests {
 		IntPtr native = Native.NewPixbuf ();
 		var written = new List<byte> ();
 		GdkPixbuf.Internal.PixbufSaveFunc writer = (ref byte buf, nuint count, out IntPtr error, IntPtr data) => {
+			Assert.Equal ((IntPtr) 5, data);
 			written.AddRange (MemoryMarshal.CreateReadOnlySpan (ref buf, (int) count).ToArray ());
 			error = IntPtr.Zero;
 			return true;
@@ -104,7 +105,7 @@ public class HandlerTests {
 			return write (new byte[] { 1, 2, 3 });
 		})) {
 			written.Clear ();
-			Assert.True (callback (writer, IntPtr.Zero, native, keys, values, out IntPtr error));
+			Assert.True (callback (writer, (IntPtr) 5, native, keys, values, out IntPtr error));
 			Assert.Equal (IntPtr.Zero, error);
 			Assert.Equal (new byte[] { 1, 2, 3 }, written);
 		}
