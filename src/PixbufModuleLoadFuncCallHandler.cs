@@ -14,7 +14,7 @@ namespace GdkPixbuf.Internal {
 		public PixbufModuleLoadFuncCallHandler (GdkPixbuf.PixbufModuleLoadFunc managed)
 		{
 			managedCallback = managed;
-			NativeCallback = (PixbufModuleLoadFunc) ((f, out error) =>
+			NativeCallback = (f, out error) =>
 			{
 				try {
 					GdkPixbuf.Pixbuf retval = default(GdkPixbuf.Pixbuf);
@@ -24,7 +24,7 @@ namespace GdkPixbuf.Internal {
 					} catch (Exception e) {
 					// The error is cleared only after the delegate returns, so a throw leaves this
 					// catch to fill it with a new GError carrying the exception message.
-					error = GLib.Internal.Error.NewLiteralUnowned((uint)1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
+					error = GLib.Internal.Error.NewLiteralUnowned(1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
 					}
 					if (retval != null) GObject.Internal.Object.Ref (retval.Handle.DangerousGetHandle ());
 					return retval?.Handle.DangerousGetHandle () ?? IntPtr.Zero;
@@ -32,7 +32,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

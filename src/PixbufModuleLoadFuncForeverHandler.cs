@@ -17,7 +17,7 @@ namespace GdkPixbuf.Internal {
 		{
 			managedCallback = managed;
 			gch = System.Runtime.InteropServices.GCHandle.Alloc (this);
-			NativeCallback = (PixbufModuleLoadFunc) ((f, out error) =>
+			NativeCallback = (f, out error) =>
 			{
 				try {
 					GdkPixbuf.Pixbuf retval = default(GdkPixbuf.Pixbuf);
@@ -27,7 +27,7 @@ namespace GdkPixbuf.Internal {
 					} catch (Exception e) {
 					// A throwing delegate leaves retval null, so the callback returns IntPtr.Zero
 					// together with this new GError.
-					error = GLib.Internal.Error.NewLiteralUnowned((uint)1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
+					error = GLib.Internal.Error.NewLiteralUnowned(1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
 					}
 					if (retval != null) GObject.Internal.Object.Ref (retval.Handle.DangerousGetHandle ());
 					return retval?.Handle.DangerousGetHandle () ?? IntPtr.Zero;
@@ -35,7 +35,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

@@ -27,7 +27,7 @@ namespace GdkPixbuf.Internal {
 				return;
 			}
 			gch = GCHandle.Alloc (this);
-			NativeCallback = (PixbufModuleLoadFunc) ((f, out error) =>
+			NativeCallback = (f, out error) =>
 			{
 				try {
 					GdkPixbuf.Pixbuf retval = default(GdkPixbuf.Pixbuf);
@@ -35,7 +35,7 @@ namespace GdkPixbuf.Internal {
 						retval = managedCallback (f);
 						error = IntPtr.Zero;
 					} catch (Exception e) {
-					error = GLib.Internal.Error.NewLiteralUnowned((uint)1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
+					error = GLib.Internal.Error.NewLiteralUnowned(1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
 					}
 					// The added reference goes to the native caller with the returned pointer,
 					// while the managed wrapper keeps its own.
@@ -45,7 +45,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 		void DestroyCallback (IntPtr userData)
 		{

@@ -17,7 +17,7 @@ namespace GdkPixbuf.Internal {
 		{
 			managedCallback = managed;
 			gch = System.Runtime.InteropServices.GCHandle.Alloc (this);
-			NativeCallback = (PixbufModuleLoadXpmDataFunc) ((data) =>
+			NativeCallback = (data) =>
 			{
 				try {
 					// The native NULL-terminated UTF-8 array is converted to a managed string
@@ -32,7 +32,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

@@ -13,7 +13,7 @@ namespace GdkPixbuf.Internal {
 		public PixbufModuleLoadXpmDataFuncCallHandler (GdkPixbuf.PixbufModuleLoadXpmDataFunc managed)
 		{
 			managedCallback = managed;
-			NativeCallback = (PixbufModuleLoadXpmDataFunc) ((data) =>
+			NativeCallback = (data) =>
 			{
 				try {
 					string[] utf8_data = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (data)).ConvertToStringArray ();
@@ -27,7 +27,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

@@ -17,7 +17,7 @@ namespace GdkPixbuf.Internal {
 		{
 			managedCallback = managed;
 			gch = System.Runtime.InteropServices.GCHandle.Alloc (this);
-			NativeCallback = (PixbufModuleLoadXpmDataFunc) ((data) =>
+			NativeCallback = (data) =>
 			{
 				try {
 					string[] utf8_data = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (data)).ConvertToStringArray ();
@@ -29,7 +29,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

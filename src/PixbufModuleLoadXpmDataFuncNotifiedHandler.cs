@@ -26,7 +26,7 @@ namespace GdkPixbuf.Internal {
 				return;
 			}
 			gch = System.Runtime.InteropServices.GCHandle.Alloc (this);
-			NativeCallback = (PixbufModuleLoadXpmDataFunc) ((data) =>
+			NativeCallback = (data) =>
 			{
 				try {
 					string[] utf8_data = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (data)).ConvertToStringArray ();
@@ -38,7 +38,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 		void DestroyCallback (IntPtr userData)
 		{

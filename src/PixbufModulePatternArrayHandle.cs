@@ -70,7 +70,7 @@ namespace GdkPixbuf.Internal {
 					Buffer.MemoryCopy(pManagedData, rawData, structSize, structSize);
 					rawData++;
 				}
-				return new PixbufModulePatternArrayOwnedHandle((IntPtr)rawSpan);
+				return new PixbufModulePatternArrayOwnedHandle(rawSpan);
 			}
 		}
 

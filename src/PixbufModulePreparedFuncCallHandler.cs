@@ -13,19 +13,19 @@ namespace GdkPixbuf.Internal {
 		public PixbufModulePreparedFuncCallHandler (GdkPixbuf.PixbufModulePreparedFunc managed)
 		{
 			managedCallback = managed;
-			NativeCallback = (PixbufModulePreparedFunc) ((pixbuf, anim, userData) =>
+			NativeCallback = (pixbuf, anim, userData) =>
 			{
 				try {
 					// Native pointers are wrapped as managed objects with false as the ownership
 					// argument; userData is ignored.
-					var pixbufOwnedHandle = (GdkPixbuf.Pixbuf) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
-					var animOwnedHandle = (GdkPixbuf.PixbufAnimation) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
+					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var animOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
 					managedCallback (pixbufOwnedHandle, animOwnedHandle);
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

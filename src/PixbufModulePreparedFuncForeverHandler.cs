@@ -17,17 +17,17 @@ namespace GdkPixbuf.Internal {
 		{
 			managedCallback = managed;
 			gch = System.Runtime.InteropServices.GCHandle.Alloc (this);
-			NativeCallback = (PixbufModulePreparedFunc) ((pixbuf, anim, userData) =>
+			NativeCallback = (pixbuf, anim, userData) =>
 			{
 				try {
-					var pixbufOwnedHandle = (GdkPixbuf.Pixbuf) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
-					var animOwnedHandle = (GdkPixbuf.PixbufAnimation) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
+					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var animOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
 					managedCallback (pixbufOwnedHandle, animOwnedHandle);
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

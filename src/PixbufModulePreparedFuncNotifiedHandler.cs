@@ -25,11 +25,11 @@ namespace GdkPixbuf.Internal {
 				return;
 			}
 			gch = System.Runtime.InteropServices.GCHandle.Alloc (this);
-			NativeCallback = (PixbufModulePreparedFunc) ((pixbuf, anim, userData) =>
+			NativeCallback = (pixbuf, anim, userData) =>
 			{
 				try {
-					var pixbufOwnedHandle = (GdkPixbuf.Pixbuf) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
-					var animOwnedHandle = (GdkPixbuf.PixbufAnimation) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
+					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var animOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
 					// With no error out-parameter on this callback, exceptions are raised through
 					// GLib.UnhandledException and rethrown.
 					managedCallback (pixbufOwnedHandle, animOwnedHandle);
@@ -37,7 +37,7 @@ namespace GdkPixbuf.Internal {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 		void DestroyCallback (IntPtr userData)
 		{

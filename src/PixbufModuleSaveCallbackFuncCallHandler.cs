@@ -15,7 +15,7 @@ namespace GdkPixbuf.Internal {
 		public PixbufModuleSaveCallbackFuncCallHandler (GdkPixbuf.PixbufModuleSaveCallbackFunc managed)
 		{
 			managedCallback = managed;
-			NativeCallback = (PixbufModuleSaveCallbackFunc) ((PixbufSaveFunc saveFunc, IntPtr userData, IntPtr pixbuf, IntPtr optionKeys, IntPtr optionValues, out IntPtr error) =>
+			NativeCallback = (PixbufSaveFunc saveFunc, IntPtr userData, IntPtr pixbuf, IntPtr optionKeys, IntPtr optionValues, out IntPtr error) =>
 			{
 				try {
 					GdkPixbuf.PixbufSaveFunc saveFunc_wrapper = (System.Span<byte> buf) => {
@@ -26,7 +26,7 @@ namespace GdkPixbuf.Internal {
 						return raw_ret;
 					}
 ;
-					var pixbufOwnedHandle = (GdkPixbuf.Pixbuf) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
 					// Both option lists are converted from NULL-terminated UTF-8 arrays before the
 					// delegate runs.
 					string[] option_keys = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionKeys)).ConvertToStringArray ();
@@ -39,14 +39,14 @@ namespace GdkPixbuf.Internal {
 						retval = managedCallback (saveFunc_wrapper, pixbufOwnedHandle, option_keys, option_values);
 						error = IntPtr.Zero;
 					} catch (Exception e) {
-					error = GLib.Internal.Error.NewLiteralUnowned((uint)1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
+					error = GLib.Internal.Error.NewLiteralUnowned(1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
 					}
 					return retval;
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion

@@ -18,7 +18,7 @@ namespace GdkPixbuf.Internal {
 		{
 			managedCallback = managed;
 			gch = System.Runtime.InteropServices.GCHandle.Alloc (this);
-			NativeCallback = (PixbufModuleSaveCallbackFunc) ((PixbufSaveFunc saveFunc, IntPtr userData, IntPtr pixbuf, IntPtr optionKeys, IntPtr optionValues, out IntPtr error) =>
+			NativeCallback = (PixbufSaveFunc saveFunc, IntPtr userData, IntPtr pixbuf, IntPtr optionKeys, IntPtr optionValues, out IntPtr error) =>
 			{
 				try {
 					GdkPixbuf.PixbufSaveFunc saveFunc_wrapper = (System.Span<byte> buf) => {
@@ -31,7 +31,7 @@ namespace GdkPixbuf.Internal {
 						return raw_ret;
 					}
 ;
-					var pixbufOwnedHandle = (GdkPixbuf.Pixbuf) GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
 					string[] option_keys = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionKeys)).ConvertToStringArray ();
 					string[] option_values = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionValues)).ConvertToStringArray ();
 					// retval stays false when the delegate throws, so the native caller sees false
@@ -41,14 +41,14 @@ namespace GdkPixbuf.Internal {
 						retval = managedCallback (saveFunc_wrapper, pixbufOwnedHandle, option_keys, option_values);
 						error = IntPtr.Zero;
 					} catch (Exception e) {
-					error = GLib.Internal.Error.NewLiteralUnowned((uint)1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
+					error = GLib.Internal.Error.NewLiteralUnowned(1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();
 					}
 					return retval;
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise (e);
 					throw;
 				}
-			});
+			};
 		}
 	}
 #endregion
