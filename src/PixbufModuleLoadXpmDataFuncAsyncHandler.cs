@@ -23,8 +23,7 @@ namespace GdkPixbuf.Internal {
 					// The native NULL-terminated UTF-8 array is converted to a managed string
 					// array before the delegate sees it.
 					string[] utf8_data = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (data)).ConvertToStringArray ();
-					GdkPixbuf.Pixbuf retval = default(GdkPixbuf.Pixbuf);
-					retval = managedCallback (utf8_data);
+					GdkPixbuf.Pixbuf retval = managedCallback (utf8_data);
 					gch.Free ();
 					if (retval != null) GObject.Internal.Object.Ref (retval.Handle.DangerousGetHandle ());
 					return retval.Handle.DangerousGetHandle ();

@@ -17,8 +17,7 @@ namespace GdkPixbuf.Internal {
 			{
 				try {
 					string[] utf8_data = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (data)).ConvertToStringArray ();
-					GdkPixbuf.Pixbuf retval = default(GdkPixbuf.Pixbuf);
-					retval = managedCallback (utf8_data);
+					GdkPixbuf.Pixbuf retval = managedCallback (utf8_data);
 					// The added reference is handed to the native caller with the pointer, while
 					// the managed wrapper keeps its own.
 					if (retval != null) GObject.Internal.Object.Ref (retval.Handle.DangerousGetHandle ());

@@ -21,8 +21,7 @@ namespace GdkPixbuf.Internal {
 			{
 				try {
 					string[] utf8_data = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (data)).ConvertToStringArray ();
-					GdkPixbuf.Pixbuf retval = default(GdkPixbuf.Pixbuf);
-					retval = managedCallback (utf8_data);
+					GdkPixbuf.Pixbuf retval = managedCallback (utf8_data);
 					if (retval != null) GObject.Internal.Object.Ref (retval.Handle.DangerousGetHandle ());
 					return retval.Handle.DangerousGetHandle ();
 				} catch (Exception e) {
