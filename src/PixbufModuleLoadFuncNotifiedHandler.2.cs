@@ -20,14 +20,14 @@ namespace GdkPixbuf.Internal {
 			}
 			gch = GCHandle.Alloc (this);
 			NativeCallback = (IntPtr f, out IntPtr error) => {
-				GdkPixbuf.Pixbuf __result = null;
+				GdkPixbuf.Pixbuf retval = null;
 				try {
-					__result = managedCallback (f);
+					retval = managedCallback (f);
 					error = IntPtr.Zero;
 				} catch (Exception ex) {
 					error = GLib.Internal.Error.NewLiteralUnowned (1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create (ex.Message)).DangerousGetHandle ();
 				}
-				return __result?.Handle.DangerousGetHandle () ?? IntPtr.Zero;
+				return retval?.Handle.DangerousGetHandle () ?? IntPtr.Zero;
 			};
 		}
 

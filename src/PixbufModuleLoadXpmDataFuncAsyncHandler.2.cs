@@ -14,9 +14,9 @@ namespace GdkPixbuf.Internal {
 			gch = GCHandle.Alloc (this);
 			NativeCallback = (IntPtr data) => {
 				String[] managedData = new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (data).ConvertToStringArray ();
-				GdkPixbuf.Pixbuf __result = managedCallback (managedData);
+				GdkPixbuf.Pixbuf retval = managedCallback (managedData);
 				gch.Free ();
-				return __result.Handle.DangerousGetHandle ();
+				return retval.Handle.DangerousGetHandle ();
 			};
 		}
 	}

@@ -60,8 +60,8 @@ namespace GdkPixbuf.Internal {
 			unsafe {
 				// Allocates Length times structSize bytes; for three patterns the loop copies
 				// three records back to back, moving rawData one record each time.
-				var rawSpan = GLib.Functions.MallocN((UIntPtr) data.Length, (UIntPtr) structSize);
-				PixbufModulePatternData *rawData = (PixbufModulePatternData*) rawSpan;
+				var raw = GLib.Functions.MallocN((UIntPtr) data.Length, (UIntPtr) structSize);
+				PixbufModulePatternData *rawData = (PixbufModulePatternData*) raw;
 				for(int i=0; i<data.Length; i++) {
 					var managedData = data[i].Handle.DangerousGetHandle();
 					PixbufModulePatternData *pManagedData = (PixbufModulePatternData*) managedData;
@@ -70,7 +70,7 @@ namespace GdkPixbuf.Internal {
 					Buffer.MemoryCopy(pManagedData, rawData, structSize, structSize);
 					rawData++;
 				}
-				return new PixbufModulePatternArrayOwnedHandle(rawSpan);
+				return new PixbufModulePatternArrayOwnedHandle(raw);
 			}
 		}
 

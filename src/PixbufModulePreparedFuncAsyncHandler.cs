@@ -21,9 +21,9 @@ namespace GdkPixbuf.Internal {
 			NativeCallback = (pixbuf, anim, userData) =>
 			{
 				try {
-					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
-					var animOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
-					managedCallback (pixbufOwnedHandle, animOwnedHandle);
+					var managedpixbuf = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var managedanim = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
+					managedCallback (managedpixbuf, managedanim);
 					gch.Free ();
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise (e);

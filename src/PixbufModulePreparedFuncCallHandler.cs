@@ -18,9 +18,9 @@ namespace GdkPixbuf.Internal {
 				try {
 					// Native pointers are wrapped as managed objects with false as the ownership
 					// argument; userData is ignored.
-					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
-					var animOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
-					managedCallback (pixbufOwnedHandle, animOwnedHandle);
+					var managedpixbuf = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var managedanim = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
+					managedCallback (managedpixbuf, managedanim);
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise (e);
 					throw;

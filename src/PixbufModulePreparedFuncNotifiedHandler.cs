@@ -28,11 +28,11 @@ namespace GdkPixbuf.Internal {
 			NativeCallback = (pixbuf, anim, userData) =>
 			{
 				try {
-					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
-					var animOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
+					var managedpixbuf = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var managedanim = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.PixbufAnimation>(anim, false);
 					// With no error out-parameter on this callback, exceptions are raised through
 					// GLib.UnhandledException and rethrown.
-					managedCallback (pixbufOwnedHandle, animOwnedHandle);
+					managedCallback (managedpixbuf, managedanim);
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise (e);
 					throw;

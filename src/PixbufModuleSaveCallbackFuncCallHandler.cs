@@ -26,7 +26,7 @@ namespace GdkPixbuf.Internal {
 						return raw_ret;
 					}
 ;
-					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var managedpixbuf = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
 					// Both option lists are converted from NULL-terminated UTF-8 arrays before the
 					// delegate runs.
 					string[] option_keys = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionKeys)).ConvertToStringArray ();
@@ -36,7 +36,7 @@ namespace GdkPixbuf.Internal {
 						// Example: if the writer's GError becomes a GException that escapes the
 						// delegate, error receives a new GError with that message and the callback
 						// returns false.
-						retval = managedCallback (saveFunc_wrapper, pixbufOwnedHandle, option_keys, option_values);
+						retval = managedCallback (saveFunc_wrapper, managedpixbuf, option_keys, option_values);
 						error = IntPtr.Zero;
 					} catch (Exception e) {
 					error = GLib.Internal.Error.NewLiteralUnowned(1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();

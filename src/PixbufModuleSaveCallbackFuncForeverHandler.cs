@@ -31,14 +31,14 @@ namespace GdkPixbuf.Internal {
 						return raw_ret;
 					}
 ;
-					var pixbufOwnedHandle = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
+					var managedpixbuf = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
 					string[] option_keys = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionKeys)).ConvertToStringArray ();
 					string[] option_values = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionValues)).ConvertToStringArray ();
 					// retval stays false when the delegate throws, so the native caller sees false
 					// together with the error.
 					var retval = default(bool);
 					try {
-						retval = managedCallback (saveFunc_wrapper, pixbufOwnedHandle, option_keys, option_values);
+						retval = managedCallback (saveFunc_wrapper, managedpixbuf, option_keys, option_values);
 						error = IntPtr.Zero;
 					} catch (Exception e) {
 					error = GLib.Internal.Error.NewLiteralUnowned(1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create(e.Message)).DangerousGetHandle();

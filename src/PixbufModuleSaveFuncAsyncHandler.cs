@@ -16,15 +16,15 @@ namespace GdkPixbuf.Internal {
 				GdkPixbuf.Pixbuf managedpixbuf = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
 				String[] managedparamKeys = new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (paramKeys).ConvertToStringArray ();
 				String[] managedparamValues = new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (paramValues).ConvertToStringArray ();
-				Boolean __result = false;
+				Boolean retval = false;
 				try {
-					__result = managedCallback (f, managedpixbuf, managedparamKeys, managedparamValues);
+					retval = managedCallback (f, managedpixbuf, managedparamKeys, managedparamValues);
 					error = IntPtr.Zero;
 				} catch (Exception ex) {
 					error = GLib.Internal.Error.NewLiteralUnowned (1, 1, GLib.Internal.NonNullableUtf8StringUnownedHandle.Create (ex.Message)).DangerousGetHandle ();
 				}
 				gch.Free ();
-				return __result;
+				return retval;
 			};
 		}
 	}
