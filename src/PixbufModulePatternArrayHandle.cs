@@ -14,7 +14,7 @@ namespace GdkPixbuf.Internal {
 		protected PixbufModulePatternArrayHandle(bool ownsHandle) : base(IntPtr.Zero, ownsHandle) {}
 	}
 
-	public class PixbufModulePatternArrayUnownedHandle : PixbufModulePatternArrayHandle {	
+	public class PixbufModulePatternArrayUnownedHandle : PixbufModulePatternArrayHandle {
 		static PixbufModulePatternArrayUnownedHandle nullHandle;
 		public static PixbufModulePatternArrayUnownedHandle NullHandle => nullHandle ?? (nullHandle = new PixbufModulePatternArrayUnownedHandle());
 		int length;

@@ -30,7 +30,8 @@ namespace GdkPixbuf.Internal {
 		/// Reads the whole record, changes one field and writes it back with fDeleteOld false, so
 		/// the old Prefix pointer is overwritten without being freed and its owner must release it.
 		/// </summary>
-		public void SetPrefix(IntPtr value) {			if(IsClosed || IsInvalid)
+		public void SetPrefix(IntPtr value) {
+			if(IsClosed || IsInvalid)
 				throw new System.InvalidOperationException("Handle is closed or invalid");
 			PixbufModulePatternData native = Marshal.PtrToStructure<PixbufModulePatternData>(this.handle);
 			native.Prefix = value;
@@ -44,7 +45,8 @@ namespace GdkPixbuf.Internal {
 			return native.Mask;
 		}
 
-		public void SetMask(IntPtr value) {			if(IsClosed || IsInvalid)
+		public void SetMask(IntPtr value) {
+			if(IsClosed || IsInvalid)
 				throw new System.InvalidOperationException("Handle is closed or invalid");
 			PixbufModulePatternData native = Marshal.PtrToStructure<PixbufModulePatternData>(this.handle);
 			native.Mask = value;
@@ -58,7 +60,8 @@ namespace GdkPixbuf.Internal {
 			return native.Relevance;
 		}
 
-		public void SetRelevance(int value) {			if(IsClosed || IsInvalid)
+		public void SetRelevance(int value) {
+			if(IsClosed || IsInvalid)
 				throw new System.InvalidOperationException("Handle is closed or invalid");
 			PixbufModulePatternData native = Marshal.PtrToStructure<PixbufModulePatternData>(this.handle);
 			native.Relevance = value;
@@ -76,7 +79,7 @@ namespace GdkPixbuf.Internal {
 		public override int GetHashCode() => handle.GetHashCode();
 	}
 
-	public class PixbufModulePatternUnownedHandle : PixbufModulePatternHandle {	
+	public class PixbufModulePatternUnownedHandle : PixbufModulePatternHandle {
 		static PixbufModulePatternUnownedHandle nullHandle;
 		/// <summary>
 		/// Lazily created shared handle with a zero pointer, so IsInvalid is true and field

@@ -30,8 +30,7 @@ namespace GdkPixbuf.Internal {
 							throw new GLib.GException(new GLib.Internal.ErrorUnownedHandle(error_));
 						}
 						return raw_ret;
-					}
-;
+					};
 					var managedpixbuf = GObject.Internal.InstanceWrapper.WrapHandle<GdkPixbuf.Pixbuf>(pixbuf, false);
 					string[] option_keys = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionKeys)).ConvertToStringArray ();
 					string[] option_values = (new GLib.Internal.Utf8StringArrayNullTerminatedUnownedHandle (optionValues)).ConvertToStringArray ();
